@@ -19,7 +19,7 @@ namespace Balls
         // Countdown timer for the bombs
         public enum BombCountdown
         {
-            Bomb1, Bomb2, Bomb3, Bomb4, Bomb5, Bomb6, Bomb7, Bomb8, Bomb9
+            Zero, Bomb1, Bomb2, Bomb3, Bomb4, Bomb5, Bomb6, Bomb7, Bomb8, Bomb9
         }
 
 

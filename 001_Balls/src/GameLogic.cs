@@ -118,7 +118,7 @@ namespace Balls
                     break;
             }
             // This runs before the deferred ball removal, so an explosion can clear cells whose
-            // balls are still listed in ballsToRemoveFromMap.
+            // balls are still listed in ballsToRemoveFromMap; removeBallsFromMap leaves those out.
             bombExplode(nextBombsToExplode);
 
             //if no animation shall be shown, remove the balls instantanously.
@@ -860,6 +860,13 @@ namespace Balls
         /// </summary>
         private void removeBallsFromMap(List<Point> points)
         {
+            // A bomb may have cleared cells of the group since it was queued; only the cells that
+            // still hold a ball are cleared.
+            points = points.FindAll(p => level.TileMapObjectArray[p.X, p.Y] is Ball
+                || (level.TileMapObjectArray[p.X, p.Y] as IElementContainer)?.filledWith is Ball);
+            if (points.Count == 0)
+                return;
+
             // The colour is read only when a valueBalls handler is attached, and always from the
             // first point of the group.
             if (valueBalls != null)

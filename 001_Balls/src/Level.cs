@@ -9,15 +9,12 @@ using GameStateManagement;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Input.Touch;
 using Microsoft.Xna.Framework.Media;
-using Balls.Player;
 using SpriteLibrary;
 using Balls.Content;
-using Balls.PlayerSolution;
 
 namespace Balls
 {
@@ -954,12 +951,14 @@ namespace Balls
                 //Will be inserted BEFORE gameLogic, because function is used to store tilemap before move is made
                 UndoRedo.Add(CreateCopyOfTileMapArray());
 
-                ballsGameLogic.WallClicked(position);
+                // The move is counted and recorded before the game logic runs, because a click
+                // that ends the level raises LevelGameOver inside it.
                 Player.Moves += 1;
 
                 // Add in Solution
                 solution.Moves.Add(new PlayerSolutionDataPoint(position.X, position.Y));
 
+                ballsGameLogic.WallClicked(position);
 
             }
         }
@@ -986,13 +985,13 @@ namespace Balls
                 //Will be inserted BEFORE gameLogic, because function is used to store tilemap before move is made
                 UndoRedo.Add(CreateCopyOfTileMapArray());
 
+                Player.Moves += 1;
+
                 // Each replayed move is fed through the same game logic as a click, one move per
                 // idle frame.
                 ballsGameLogic.WallClicked(new Point(
                     (Int32)solution.Moves[stepInSolution].x,
                     (Int32)solution.Moves[stepInSolution].y));
-
-                Player.Moves += 1;
 
 
                 // Stops after the last recorded move; an empty Moves list would fail on the index
@@ -1174,7 +1173,9 @@ namespace Balls
         public void DoUndo()
         {
             // Anfang
-            if (UndoRedo.UndoCount > 0)
+            // While elements still move, the move's queued removals are not yet applied, so
+            // undo waits until they are.
+            if (UndoRedo.UndoCount > 0 && !elementsAreStillMoving())
             {
                 // Undo
                 this.TileMapObjectArray = this.UndoRedo.UndoOut();

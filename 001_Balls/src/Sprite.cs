@@ -142,7 +142,7 @@ namespace Balls
                     shrinkGrowEffect.StartEffect(effectDuration);
                     break;
                 case Effect.FadeOut:
-                    fadeOutEffect = new Fade(this, Fade.FadeBehavior.Out);
+                    fadeOutEffect = new Fade(this, Fade.FadeBehavior.FadeOut);
                     fadeOutEffect.StartEffect(effectDuration);
                     break;
                 case Effect.None:

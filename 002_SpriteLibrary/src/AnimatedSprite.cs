@@ -106,25 +106,20 @@ namespace SpriteLibrary
 					recAnimationSource.X += Animation.SizeOfSingleFrame.X;
 					// Moves one frame width to the right; the checks below decide whether that ran
 					// past the row or the whole sheet.
-					if (recAnimationSource.X >= Animation.Texture.Width && recAnimationSource.Y < Animation.Texture.Height)
+					if (recAnimationSource.Right > Animation.Texture.Width)
                     {
 						recAnimationSource.X = 0;
-						// Moves down a row only while the next row would still start inside one
-						// frame height.
-						if (recAnimationSource.Y + recAnimationSource.Height < Animation.SizeOfSingleFrame.Y)
+						// Moves down a row only while the next row still lies inside the texture.
+						if (recAnimationSource.Bottom + recAnimationSource.Height <= Animation.Texture.Height)
 							recAnimationSource.Y += recAnimationSource.Height;
-                    }
-					else if (recAnimationSource.X >= Animation.SizeOfSingleFrame.X && recAnimationSource.Y >= Animation.SizeOfSingleFrame.Y)
-                    {
 						// Past the last frame: a looping animation restarts at the top-left
-						// cutout, otherwise listeners are told and playback stops.
-						if (Animation.Loop)
-						{
-							recAnimationSource.X = 0;
+						// cutout, otherwise it stays on the last frame, listeners are told and
+						// playback stops.
+						else if (Animation.Loop)
 							recAnimationSource.Y = 0;
-						}
 						else
 						{
+							recAnimationSource.X = Animation.SizeOfSingleFrame.X * (Animation.FramesPerRowColumn.X - 1);
 							OnAnimationEnded(this, Animation);
 							Animating = false;
 						}

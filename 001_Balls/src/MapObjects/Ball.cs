@@ -1,7 +1,7 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using SpriteSheetRuntime;
-using Balls.Constants;
+using static Balls.Constants;
 using Balls.MapObjects.Interfaces;
 
 namespace Balls.MapObjects

@@ -3,7 +3,6 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 
 using Balls.MapObjects.Interfaces;
-using Balls.GameStateManagement.Screens.XmlReaders.LevelReaderXmlClasses;
 
 namespace Balls.MapObjects
 {

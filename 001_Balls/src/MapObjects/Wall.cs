@@ -103,7 +103,7 @@ namespace Balls.MapObjects
             // Empty walls have no hover or pressed regions, so they always use the plain image.
             if (mouseHover)
             {
-                if (WallAction != Constants.WallActions.Empty)
+                if (WallAction != Constants.WallActions.None)
                 {
                     if (mouseDown)
                     {

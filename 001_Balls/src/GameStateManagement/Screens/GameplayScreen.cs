@@ -18,6 +18,7 @@ using Balls.UI.Label;
 using Balls.UI.Toolbar;
 using Balls.GameStateManagement.Screens;
 using Balls.MapObjects;
+using Separator = Balls.UI.Toolbar.Separator;
 
 namespace Balls.GameStateManagement.Screens
 {

@@ -4,7 +4,6 @@ using System;
 using Microsoft.Xna.Framework;
 using GameStateManagement;
 
-using Microsoft.Xna.Framework.Storage;
 
 #endregion
 

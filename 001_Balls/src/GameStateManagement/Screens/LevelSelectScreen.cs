@@ -207,6 +207,9 @@ namespace Balls.GameStateManagement.Screens
             // Indexing by i depends on that order.
             for (int i = 0; i < maxItemsPerPage; i++)
             {
+                // A blank entry past the last level can't be chosen.
+                ((Label)MenuEntries[i]).IsSelectable = pageIndex * maxItemsPerPage + i < lssd.Count;
+
                 if (pageIndex * maxItemsPerPage + i < lssd.Count)
                 {
                     ((Label)MenuEntries[i]).Text = lssd[pageIndex * maxItemsPerPage + i].LevelTitle;
