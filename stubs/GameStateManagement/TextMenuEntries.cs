@@ -50,14 +50,6 @@ namespace GameStateManagement.TextMenu
 
         public bool IsSelectable { get; set; }
 
-        /// <summary>
-        /// Selectable and with text to tap on.
-        /// </summary>
-        internal bool CanBeSelected
-        {
-            get { return IsSelectable && !string.IsNullOrEmpty(Text); }
-        }
-
         internal void OnSelected(PlayerIndex playerIndex)
         {
             if (Selected != null)

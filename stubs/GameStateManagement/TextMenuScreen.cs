@@ -201,7 +201,7 @@ namespace GameStateManagement
                 return false;
 
             Label label = menuEntries[index] as Label;
-            return label != null && label.CanBeSelected;
+            return label != null && label.IsSelectable;
         }
 
         /// <summary>
