@@ -94,7 +94,7 @@ namespace Android.Content.Res
     public class AssetManager
     {
         /// <summary>
-        /// The names of the files and folders directly under path in the program's folder.
+        /// The names of the files and folders directly under path in the program's folder, sorted.
         /// </summary>
         public string[] List(string path)
         {
@@ -103,6 +103,7 @@ namespace Android.Content.Res
             for (int i = 0; i < entries.Length; i++)
                 entries[i] = System.IO.Path.GetFileName(entries[i]);
 
+            Array.Sort(entries, StringComparer.Ordinal);
             return entries;
         }
     }
