@@ -30,9 +30,10 @@ namespace Balls.Tests
 
         public GameHost()
         {
+            // ProgramUserData, the parent of the config folder, is UserData/user, so the game's
+            // files, named like "user\\Config.xml", land in UserData.
             UserData = Directory.CreateTempSubdirectory("balls").FullName;
-            Directory.CreateDirectory(Path.Combine(UserData, "config"));
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(UserData, "config"));
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(UserData, "user", "config"));
 
             thread = new Thread(() =>
             {
@@ -51,7 +52,8 @@ namespace Balls.Tests
                 Assert.True(crash == null && DateTime.Now < end, "The game did not start: " + crash);
                 Thread.Sleep(20);
                 Game = instance.GetValue(null) as GameAndroid;
-                Screens = Game?.Components.OfType<ScreenManager>().SingleOrDefault();
+                try { Screens = Game?.Components.OfType<ScreenManager>().SingleOrDefault(); }
+                catch (InvalidOperationException) { } // the game's thread is adding components
             }
             WaitFor(() =>
             {
@@ -152,6 +154,7 @@ namespace Balls.Tests
                 Run(() => Game.Exit());
                 thread.Join(TimeSpan.FromSeconds(10));
             }
+            Directory.Delete(UserData, true);
         }
     }
 
