@@ -1174,7 +1174,7 @@ namespace Balls
         {
             // Anfang
             // While elements still move, the move's queued removals are not yet applied, so
-            // undo waits until they are.
+            // undo does nothing until they are.
             if (UndoRedo.UndoCount > 0 && !elementsAreStillMoving())
             {
                 // Undo
