@@ -33,7 +33,8 @@ namespace Balls.Tests
             // ProgramUserData, the parent of the config folder, is UserData/user, so the game's
             // files, named like "user\\Config.xml", land in UserData.
             UserData = Directory.CreateTempSubdirectory("balls").FullName;
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(UserData, "user", "config"));
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME",
+                Directory.CreateDirectory(Path.Combine(UserData, "user", "config")).FullName);
 
             thread = new Thread(() =>
             {
@@ -52,7 +53,7 @@ namespace Balls.Tests
                 Assert.True(crash == null && DateTime.Now < end, "The game did not start: " + crash);
                 Thread.Sleep(20);
                 Game = instance.GetValue(null) as GameAndroid;
-                try { Screens = Game?.Components.OfType<ScreenManager>().SingleOrDefault(); }
+                try { Screens = Game?.Components?.OfType<ScreenManager>().SingleOrDefault(); }
                 catch (InvalidOperationException) { } // the game's thread is adding components
             }
             WaitFor(() =>
@@ -122,14 +123,30 @@ namespace Balls.Tests
         }
 
         /// <summary>
-        /// A finger tap at the given point of the screen.
+        /// Adds one event of finger id to TouchPanel; on the game's thread.
+        /// </summary>
+        public static void AddTouchEvent(int id, TouchLocationState state, Vector2 position)
+        {
+            addTouchEvent.Invoke(null, new object[] { id, state, position, false });
+        }
+
+        /// <summary>
+        /// One event of finger id, then one frame.
+        /// </summary>
+        public void Touch(int id, TouchLocationState state, Vector2 position)
+        {
+            Run(() => AddTouchEvent(id, state, position));
+            Run(() => 0);
+        }
+
+        /// <summary>
+        /// A finger tap at the given point of the screen, held for one frame: a tap held past
+        /// 1.024 s of game time, which a few slow frames can reach, gives no Tap gesture.
         /// </summary>
         public void Tap(Vector2 position)
         {
-            Run(() => addTouchEvent.Invoke(null, new object[] { 0, TouchLocationState.Pressed, position, true }));
-            Frames(3);
-            Run(() => addTouchEvent.Invoke(null, new object[] { 0, TouchLocationState.Released, position, true }));
-            Frames(3);
+            Touch(0, TouchLocationState.Pressed, position);
+            Touch(0, TouchLocationState.Released, position);
         }
 
         /// <summary>

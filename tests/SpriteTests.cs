@@ -19,9 +19,6 @@ namespace Balls.Tests
     [Collection("Game")]
     public class SpriteTests
     {
-        private static readonly MethodInfo addTouchEvent = typeof(TouchPanel).GetMethod("AddEvent",
-            BindingFlags.Static | BindingFlags.NonPublic, null,
-            new[] { typeof(int), typeof(TouchLocationState), typeof(Vector2), typeof(bool) }, null);
         private static readonly FieldInfo animationSource = typeof(SpriteLibrary.AnimatedSprite)
             .GetField("recAnimationSource", BindingFlags.Instance | BindingFlags.NonPublic);
 
@@ -297,7 +294,7 @@ namespace Balls.Tests
             // With gestures off, the screens see no Tap from these touches.
             GestureType gestures = TouchPanel.EnabledGestures;
             TouchPanel.EnabledGestures = GestureType.None;
-            addTouchEvent.Invoke(null, new object[] { 0, state, position, true });
+            GameHost.AddTouchEvent(0, state, position);
             TouchPanel.EnabledGestures = gestures;
         }
 
