@@ -5,13 +5,12 @@ using System;
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Input.Touch;
 using GameStateManagement.ImageMenu;
 
 namespace GameStateManagement
 {
-    public abstract class ImageMenuScreen : GameScreen
+    public abstract class ImageMenuScreen : MenuScreen
     {
         /// <summary>
         /// Unscaled space between the title and the buttons and between the buttons.
@@ -19,17 +18,9 @@ namespace GameStateManagement
         private const float Gap = 10f;
 
         private readonly List<ImageButton> menuEntries = new List<ImageButton>();
-        private readonly InputAction menuCancel = new InputAction(new[] { Buttons.Back }, new[] { Keys.Escape }, true);
 
         private Rectangle titleBounds;
         private TouchCollection touches;
-
-        protected ImageMenuScreen()
-        {
-            TransitionOnTime = TimeSpan.FromSeconds(0.5);
-            TransitionOffTime = TimeSpan.FromSeconds(0.5);
-            EnabledGestures = GestureType.Tap;
-        }
 
         /// <summary>
         /// Drawn above the buttons at TitleTextureSize; none if null.
@@ -46,30 +37,12 @@ namespace GameStateManagement
             get { return menuEntries; }
         }
 
-        /// <summary>
-        /// Back, Escape or a button hooked to OnCancel(object, PlayerIndexEventArgs): exits the screen.
-        /// </summary>
-        protected virtual void OnCancel(PlayerIndex playerIndex)
-        {
-            ExitScreen();
-        }
-
-        protected void OnCancel(object sender, PlayerIndexEventArgs e)
-        {
-            OnCancel(e.PlayerIndex);
-        }
-
         public override void HandleInput(GameTime gameTime, InputState input)
         {
-            PlayerIndex playerIndex;
-
             touches = input.TouchState;
 
-            if (menuCancel.Evaluate(input, ControllingPlayer, out playerIndex))
-            {
-                OnCancel(playerIndex);
+            if (HandleCancel(input))
                 return;
-            }
 
             Layout();
 

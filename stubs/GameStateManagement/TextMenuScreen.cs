@@ -11,7 +11,7 @@ using GameStateManagement.TextMenu;
 
 namespace GameStateManagement
 {
-    public abstract class TextMenuScreen : GameScreen
+    public abstract class TextMenuScreen : MenuScreen
     {
         private readonly string titleText;
         private readonly List<MenuEntry> menuEntries = new List<MenuEntry>();
@@ -19,7 +19,6 @@ namespace GameStateManagement
         private readonly InputAction menuUp = new InputAction(new[] { Buttons.DPadUp }, new[] { Keys.Up }, true);
         private readonly InputAction menuDown = new InputAction(new[] { Buttons.DPadDown }, new[] { Keys.Down }, true);
         private readonly InputAction menuSelect = new InputAction(new[] { Buttons.A }, new[] { Keys.Enter }, true);
-        private readonly InputAction menuCancel = new InputAction(new[] { Buttons.Back }, new[] { Keys.Escape }, true);
 
         /// <summary>
         /// The entry chosen with the keys, or -1.
@@ -37,10 +36,6 @@ namespace GameStateManagement
         protected TextMenuScreen(string menuTitle)
         {
             titleText = menuTitle ?? string.Empty;
-
-            TransitionOnTime = TimeSpan.FromSeconds(0.5);
-            TransitionOffTime = TimeSpan.FromSeconds(0.5);
-            EnabledGestures = GestureType.Tap;
         }
 
         /// <summary>
@@ -81,19 +76,6 @@ namespace GameStateManagement
             highlightedEntry = NextSelectableEntry(-1, 1);
         }
 
-        /// <summary>
-        /// Back, Escape or an entry hooked to OnCancel(object, PlayerIndexEventArgs): exits the screen.
-        /// </summary>
-        protected virtual void OnCancel(PlayerIndex playerIndex)
-        {
-            ExitScreen();
-        }
-
-        protected void OnCancel(object sender, PlayerIndexEventArgs e)
-        {
-            OnCancel(e.PlayerIndex);
-        }
-
         public override void HandleInput(GameTime gameTime, InputState input)
         {
             PlayerIndex playerIndex;
@@ -110,11 +92,8 @@ namespace GameStateManagement
                 return;
             }
 
-            if (menuCancel.Evaluate(input, ControllingPlayer, out playerIndex))
-            {
-                OnCancel(playerIndex);
+            if (HandleCancel(input))
                 return;
-            }
 
             Layout();
 
