@@ -8,6 +8,8 @@ using System.Linq;
 using System.Reflection;
 using Balls.GameStateManagement.Screens;
 using Balls.MapObjects;
+using Balls.UI.Toolbar;
+using Separator = Balls.UI.Toolbar.Separator;
 using GameStateManagement;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
@@ -124,6 +126,20 @@ namespace Balls.Tests
 
             TapButton("menu");
             host.WaitFor(() => host.Top is PauseMenuScreen);
+        }
+
+        // Issue 11.9 and 11.17: a toolbar at x 100, 300 wide, with three items of 20 and gaps of 10.
+        [Theory]
+        [InlineData(Toolbar.ButtonAlignments.Left, "110 140 170")]
+        [InlineData(Toolbar.ButtonAlignments.Center, "215 245 275")]
+        [InlineData(Toolbar.ButtonAlignments.Right, "320 350 380")]
+        public void AToolbarLaysItsItemsOutFromItsPositionOneGapApart(Toolbar.ButtonAlignments alignment, string xs)
+        {
+            Toolbar toolbar = new Toolbar(new Vector2(100, 400), new Vector2(300, 50), null, alignment, 10);
+            Separator[] items = { new Separator(20, toolbar), new Separator(20, toolbar), new Separator(20, toolbar) };
+            foreach (Separator item in items)
+                toolbar.AddToToolbar(item);
+            Assert.Equal(xs, string.Join(" ", items.Select(i => i.AbsolutePosition.X)));
         }
 
         // Job 11
@@ -295,6 +311,10 @@ namespace Balls.Tests
                 Run(() => Constants.PlayMusic = true);
                 Open("Classic.xml", 0);
                 host.WaitFor(() => MediaPlayer.State == MediaState.Playing);
+                // Issue 11.7: the next song's start reaches ActiveSongChanged.
+                int changes = 0;
+                Run(() => ((Music)Field(screen, "songs")).ActiveSongChanged += (sender, e) => changes++);
+                host.WaitFor(() => changes > 0, 20);
                 // Issue fault 5: leaving unloads the songs; stopping them afterwards must not throw.
                 Run(() => host.Screens.RemoveScreen(screen));
                 Assert.Equal(MediaState.Stopped, Run(() => MediaPlayer.State));

@@ -1,5 +1,5 @@
 // Level, GameLogic and the level files: the shipped levels are solvable, the elements keep their
-// rules, levels and collections survive Save/Load, and the faults of issue 7 stay mended.
+// rules, levels and collections survive Save/Load, and the faults of issues 7 and 11 stay mended.
 // Boards of their own are in tests/Levels and reach the output as Content/Level/Tests/*.xml.
 using System;
 using System.Collections.Generic;
@@ -169,6 +169,11 @@ namespace Balls.Tests
                 Assert.Equal(".......|..1....|.......|...0...|.......", Balls(level));
                 level.Wall_Clicked(new Point(0, 1));
                 Assert.Equal(".......|.......|.......|...01..|.......", Balls(level));
+
+                // Issue 11.14: a filled warp still takes a ball while its partner is empty.
+                level = Load("Tests\\WarpFilled.xml");
+                level.Wall_Clicked(new Point(0, 1));
+                Assert.Equal(".......|.....1.|.......|..0....|.......", Balls(level));
             });
         }
 
@@ -308,6 +313,69 @@ namespace Balls.Tests
                 Settle(level);
                 Assert.Equal(before, Balls(level));
                 Assert.Equal(0, level.Player.Moves);
+            });
+        }
+
+        [Fact]
+        public void ASolutionReplaysFromItsFirstMoveEachTime()
+        {
+            // Issue 11.6: the second replay plays all three moves again, not only the last.
+            OnGame(false, () =>
+            {
+                Level level = Load("Tutorial\\01.xml");
+                PlayerSolutionData solution = new PlayerSolutionData
+                {
+                    Moves = Clicks("0,1 0,3 0,3").Select(p => new PlayerSolutionDataPoint(p.X, p.Y)).ToList()
+                };
+                level.PlaySolution(solution);
+                Settle(level);
+                Assert.Equal(3, level.Player.Moves);
+                level.PlaySolution(solution);
+                Settle(level);
+                Assert.Equal(6, level.Player.Moves);
+            });
+        }
+
+        [Fact]
+        public void UndoRedoDropsTheUndoneStepsWhenANewOneIsAdded()
+        {
+            // Issue 11.10: after two undos and a new step, undo goes back to "a".
+            UndoRedo<string> steps = new UndoRedo<string>();
+            foreach (string step in new[] { "a", "b", "c" })
+                steps.Add(step);
+            steps.Undo();
+            steps.Undo();
+            steps.Add("d");
+            Assert.Equal(2, steps.UndoCount);
+            Assert.Equal("a", steps.Undo());
+            Assert.Equal("d", steps.Redo());
+        }
+
+        [Fact]
+        public void AMoveOverSeveralCellsEndsOnItsTarget()
+        {
+            // Issue 11.8: three cells of 65 at the constant speed 3.5 are no whole number of steps.
+            OnGame(true, () =>
+            {
+                Vector2 dimension = Constants.StandardDimension;
+                bool constant = Constants.UseConstantMovementSpeed;
+                try
+                {
+                    Constants.StandardDimension = new Vector2(65, 65);
+                    Constants.UseConstantMovementSpeed = true;
+                    Constants.MovementSpeed = 3.5f;
+                    Ball ball = new Ball(new Point(1, 1), Constants.BallColors.Red, Sheets().Balls);
+                    ball.Move(new Point(1, 1), new Point(4, 1));
+                    for (int i = 0; i < 100; i++)
+                        ball.Update(Frame(i));
+                    Assert.False(ball.IsMoving);
+                    Assert.Equal(ball.GetAbsolutePositionFromTileMapPosition(new Point(4, 1)), ball.AbsolutePosition);
+                }
+                finally
+                {
+                    Constants.StandardDimension = dimension;
+                    Constants.UseConstantMovementSpeed = constant;
+                }
             });
         }
 

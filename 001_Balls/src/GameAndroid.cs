@@ -33,7 +33,7 @@ namespace Balls
             graphics = new GraphicsDeviceManager(this);
             graphics.IsFullScreen = true;
             graphics.SupportedOrientations = DisplayOrientation.LandscapeRight |
-                                             DisplayOrientation.Portrait;
+                                             DisplayOrientation.LandscapeLeft;
 
             // Runs before any screen is added, so the first screen already sees the saved sound
             // and music flags in Constants.

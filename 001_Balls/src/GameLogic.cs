@@ -523,7 +523,7 @@ namespace Balls
                     // countdown and matching use the partner's cell, not pos2.
                     if (!level.TileMapObjectArray[pos1.X, pos1.Y].IsStatic)
                     {
-                        if (!((Warp)level.TileMapObjectArray[pos2.X, pos2.Y]).isFilled)
+                        if (!((Warp)level.TileMapObjectArray[pos2.X, pos2.Y]).warpPartner.isFilled)
                         {
                             //copy the positon for the filled ball befor it gets changed by setting it as filledWith of 
                             //the warp partner
@@ -546,7 +546,7 @@ namespace Balls
                         //we can fill the warp with this element!
                         if (((IElementContainer)level.TileMapObjectArray[pos1.X, pos1.Y]).isFilled)
                         {
-                            if (!((Warp)level.TileMapObjectArray[pos2.X, pos2.Y]).isFilled)
+                            if (!((Warp)level.TileMapObjectArray[pos2.X, pos2.Y]).warpPartner.isFilled)
                             {
                                 Point newPosition = ((Warp)level.TileMapObjectArray[pos2.X, pos2.Y]).warpPartner.Position;
                                 ((Warp)level.TileMapObjectArray[pos2.X, pos2.Y]).warpPartner.filledWith = 

@@ -969,8 +969,8 @@ namespace Balls
         /// <param name="solution"></param>
         public void PlaySolution(PlayerSolutionData solution)
         {
-            // Replay starts at stepInSolution's current value, which is never reset here;
-            // replaying a second time continues from where the last replay ended.
+            // Each replay starts at the first move.
+            this.stepInSolution = 0;
             this.solutionIsPlaying = true;
             this.solution = solution;
         }
@@ -1317,13 +1317,13 @@ namespace Balls
         private void DoAfterEveryMove()
         {
             //Checks if an element is still on an warp 
+            elementRemainsAfterMovementOnWarp.Clear();
             for (int i = 0; i <= this.Width - 1; i++)
                 for (int j = 0; j <= this.Height - 1; j++)
                     if (TileMapObjectArray[i, j] is Warp && (((Warp)TileMapObjectArray[i, j]).isFilled))
                     {
-                        // Because DoAfterEveryMove runs on every idle frame, the same warp point
-                        // can be added many times; warpOut removes only one occurrence per call,
-                        // so a point can stay listed after the element has left.
+                        // DoAfterEveryMove runs on every idle frame and rebuilds the list, so each
+                        // filled warp is listed once.
                         elementRemainsAfterMovementOnWarp.Add(new Point(i, j));
                     }
         }

@@ -48,6 +48,7 @@ namespace Balls
 
             // Every state change calls Play, which starts the next song once playback has stopped.
             MediaPlayer.MediaStateChanged += new EventHandler<EventArgs>(MediaPlayer_MediaStateChanged);
+            MediaPlayer.ActiveSongChanged += new EventHandler<EventArgs>(MediaPlayer_ActiveSongChanged);
         }
         #endregion
 

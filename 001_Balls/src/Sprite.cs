@@ -179,7 +179,7 @@ namespace Balls
                 {
                     // When less than a full step remains, the sprite snaps to the target instead
                     // of overshooting it.
-                    if (distance > Constants.MovementSpeed)
+                    if (distance > movementDirection.Length() * Constants.MovementSpeed)
                     {
                         Vector2 positionMovedPerSecond = Vector2.Multiply(movementDirection, Constants.MovementSpeed);
                         this.AbsolutePosition += positionMovedPerSecond;

@@ -45,6 +45,9 @@ namespace Balls
         /// </summary>
         public void Add(T cItem)
         {
+            // Items after the current position are undone steps; a new item replaces them.
+            if (pointer < list.Count)
+                list.RemoveRange(pointer, list.Count - pointer);
             // Non-short-circuit OR; both sides are side-effect free, so it works like ||. A depth
             // of 0 means no limit.
             if ((list.Count < maxUndoDepth) | (maxUndoDepth == 0))

@@ -205,12 +205,11 @@ namespace Balls.UI.Label
             // Text measurement is redone on each call; Text and Font must not be null.
             get {
                 float textScaleFaktorY = ImageOutputSize.Y / Font.MeasureString(Text).Y;
-                // Width is scaled text plus image plus gap; height adds scaled text height and
-                // image height, so it is twice the image height.
+                // Width is scaled text plus image plus gap; the text is scaled to the image
+                // height and drawn on the same row, so the height is the image height.
                 return new Vector2(
                     (int)(Font.MeasureString(Text).X * textScaleFaktorY) +
                             (int)ImageOutputSize.X + DistanceBetweenTextImage,
-                    (int)(Font.MeasureString(Text).Y * textScaleFaktorY) +
                     (int)ImageOutputSize.Y);
             }
         }

@@ -116,15 +116,15 @@ namespace Balls.UI.Toolbar
             switch (this.ButtonAlignment)
             {
                 case ButtonAlignments.Left:
-                    newElementAbsolutePosition.X = widthOfItemsInToolbar;
+                    newElementAbsolutePosition.X = this.Position.X + widthOfItemsInToolbar;
                     break;
                 case ButtonAlignments.Center:
                     // This Center formula differs from the one AddToToolbar uses, and AddToToolbar
                     // sets the real positions.
-                    newElementAbsolutePosition.X = this.Width / 2 + (widthOfItemsInToolbar + GetScaledButtonSize(textureSize).X) / 2;
+                    newElementAbsolutePosition.X = this.Position.X + this.Width / 2 + (widthOfItemsInToolbar + GetScaledButtonSize(textureSize).X) / 2;
                     break;
                 case ButtonAlignments.Right:
-                    newElementAbsolutePosition.X = this.Size.X - GetScaledButtonSize(textureSize).X;
+                    newElementAbsolutePosition.X = this.Position.X + this.Size.X - GetScaledButtonSize(textureSize).X;
                     break;
             }
 
@@ -165,10 +165,9 @@ namespace Balls.UI.Toolbar
                 case ButtonAlignments.Left:
                     foreach (IToolbarButton item in items)
                     {
-                        // With Left alignment the positions are relative to x 0, not Position.X.
-                        // After the first button, gaps are not added between buttons.
-                        item.AbsolutePosition = new Vector2(currentTotalWidth + DistanceBetweenItems, yPos);
-                        currentTotalWidth += item.Width;
+                        // Each button starts one gap after the previous one.
+                        item.AbsolutePosition = new Vector2(this.Position.X + currentTotalWidth + DistanceBetweenItems, yPos);
+                        currentTotalWidth += item.Width + DistanceBetweenItems;
                     }
                     break;
                 case ButtonAlignments.Center:
@@ -180,7 +179,7 @@ namespace Balls.UI.Toolbar
                     {
                         // The total with gaps is centered: 3 buttons of 96 on a 480 toolbar with
                         // gap 8 give 312, start 84, first x 92.
-                        item.AbsolutePosition = new Vector2((this.Width - widthOfItemsInToolbar) / 2 + currentTotalWidth + DistanceBetweenItems, yPos);
+                        item.AbsolutePosition = new Vector2(this.Position.X + (this.Width - widthOfItemsInToolbar) / 2 + currentTotalWidth + DistanceBetweenItems, yPos);
                         currentTotalWidth += item.Width + DistanceBetweenItems;
                     }
                     break;
@@ -191,8 +190,8 @@ namespace Balls.UI.Toolbar
                     }
                     foreach (IToolbarButton item in this.items)
                     {
-                        // The last button ends at Width, counting from x 0, not Position.X.
-                        item.AbsolutePosition = new Vector2(this.Width - widthOfItemsInToolbar + currentTotalWidth + DistanceBetweenItems, yPos);
+                        // The last button ends at the toolbar's right edge.
+                        item.AbsolutePosition = new Vector2(this.Position.X + this.Width - widthOfItemsInToolbar + currentTotalWidth + DistanceBetweenItems, yPos);
                         currentTotalWidth += item.Width + DistanceBetweenItems;
                     }
                     break;
