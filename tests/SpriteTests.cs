@@ -84,7 +84,8 @@ namespace Balls.Tests
                 sprite.MouseEnter += (s, e) => seen.Add("enter");
                 sprite.MouseLeave += (s, e) => seen.Add("leave");
                 sprite.MouseHover += (s, hover) => seen.Add(hover ? "hover" : "unhover");
-                sprite.MouseUp += (s, e) => seen.Add("press");
+                sprite.MouseDown += (s, e) => seen.Add("press");
+                sprite.MouseUp += (s, e) => seen.Add("release");
                 GameTime time = new GameTime(TimeSpan.FromSeconds(1), TimeSpan.FromSeconds(1 / 60.0));
                 void Step(TouchLocationState? state, float x, float y)
                 {
@@ -102,10 +103,14 @@ namespace Balls.Tests
                 // Inside the untransformed bounds, but (55,55) once mapped back: not the sprite.
                 Step(TouchLocationState.Pressed, 120, 110);
                 Step(TouchLocationState.Released, 120, 110);
+                // Lifted outside after pressing inside: no release.
+                Step(TouchLocationState.Pressed, 250, 220);
+                Step(TouchLocationState.Moved, 100, 100);
+                Step(TouchLocationState.Released, 100, 100);
                 return seen;
             });
-            Assert.Equal("hover enter press | hover | leave unhover | hover enter | hover | leave unhover | | |",
-                string.Join(" ", events));
+            Assert.Equal("hover enter press | hover | leave unhover | hover enter | hover release | leave unhover | | | "
+                + "hover enter press | leave unhover | |", string.Join(" ", events));
         }
 
         [Fact]
@@ -119,7 +124,7 @@ namespace Balls.Tests
                 button.ButtonMouseEnter += b => seen.Add("enter");
                 button.ButtonMouseLeave += (b, dwell) => seen.Add("leave " + dwell.TotalSeconds);
                 button.ButtonMouseHover += (b, hover) => seen.Add(hover ? "hover" : "unhover");
-                button.ButtonMouseUp += (b, dwell) => seen.Add("tap");
+                button.ButtonMouseUp += (b, dwell) => seen.Add("tap " + dwell.TotalSeconds);
                 // Hover comes from Update reading the touch panel; taps from the screens passing
                 // each Tap gesture's position to HandleTap.
                 Touch(TouchLocationState.Pressed, new Vector2(120, 110));
@@ -139,7 +144,7 @@ namespace Balls.Tests
                 return seen;
             });
             Assert.Equal(new[] { "hover", "enter", "leave 1.5", "unhover",
-                "tap", "{X:100 Y:100} True", "tap", "{X:220 Y:160} True", "{X:221 Y:130} False",
+                "tap 2", "{X:100 Y:100} True", "tap 2", "{X:220 Y:160} True", "{X:221 Y:130} False",
                 "{X:150 Y:161} False", "{X:99 Y:130} False", "disabled False" }, events);
         }
 
@@ -241,6 +246,34 @@ namespace Balls.Tests
                 ? new[] { 1, 0.75f, 0.5f, 0.25f, 0, 0 } : new[] { 0, 0.25f, 0.5f, 0.75f, 1, 1 };
             Assert.Equal(expected, scales);
             Assert.Equal(new[] { true, true, true, false, false }, running);
+        }
+
+        [Theory]
+        [InlineData("ColorFade")]
+        [InlineData("Grow")]
+        public void TimedEffectsStartAtTheirStartAndEndOnceTheirTimeIsUp(string kind)
+        {
+            var (seen, running) = host.Run(() =>
+            {
+                using Texture2D texture = new Texture2D(host.Game.GraphicsDevice, 8, 8);
+                SpriteLibrary.Sprite sprite = new SpriteLibrary.Sprite(texture, Vector2.Zero);
+                IEffect effect = kind == "ColorFade" ? new ColorFade(sprite, Color.Red, Color.Blue)
+                    : new ShrinkGrow(sprite, ShrinkGrow.ShrinkGrowBehavior.Grow);
+                effect.StartEffect(TimeSpan.FromMilliseconds(90));
+                List<string> shown = new List<string> { sprite.Color + " " + sprite.Scale };
+                List<bool> runs = new List<bool>();
+                for (int i = 0; i < 5; i++)
+                {
+                    effect.UpdateEffect(Frame(0.02));
+                    runs.Add(effect.EffectRuns);
+                }
+                shown.Add(sprite.Color + " " + sprite.Scale);
+                return (shown, runs);
+            });
+            // 90 ms are up in the fifth update of 20 ms.
+            Assert.Equal(kind == "ColorFade" ? new[] { Color.Red + " 1", Color.Blue + " 1" }
+                : new[] { Color.White + " 0", Color.White + " 1" }, seen);
+            Assert.Equal(new[] { true, true, true, true, false }, running);
         }
 
         [Fact]

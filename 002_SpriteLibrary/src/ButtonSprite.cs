@@ -186,6 +186,8 @@ namespace SpriteLibrary
                     // Entry time is kept so the leave event can report dwell time: entered at 2.0
                     // s and left at 3.5 s gives 1.5 s.
                     beginMouseEnterTime = gameTime.TotalGameTime;
+                    // On a touch screen the finger comes down where it enters.
+                    beginMouseDownTime = gameTime.TotalGameTime;
 
                     if ( ButtonMouseEnter != null )
                         ButtonMouseEnter ( this );
@@ -238,7 +240,7 @@ namespace SpriteLibrary
 
         /// <summary>
         /// Overrides should call this base method, or ButtonMouseUp is not raised. The reported
-        /// dwell time is measured from beginMouseDownTime.
+        /// dwell time is measured from beginMouseDownTime, when the touch last entered the button.
         /// </summary>
         protected virtual void OnTapped ( GameTime gameTime )
         {

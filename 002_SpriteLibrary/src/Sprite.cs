@@ -150,6 +150,10 @@ namespace SpriteLibrary
         private void updateMouseInteraction ( Rectangle bounds )
         {
 
+            // Whether the touch was inside on the previous update, for a touch that ends with no
+            // position left to test.
+            bool wasInside = mouseEnteredBounds;
+
             //If touched use those positions
             int x = -1;
             // With no touch, (-1,-1) is tested instead.
@@ -233,8 +237,8 @@ namespace SpriteLibrary
                         // and sliding out and back in does not fire it again.
                         if ( !spriteWasPressed )
                         {
-                            if ( MouseUp != null )
-                                MouseUp ( this, EventArgs.Empty );
+                            if ( MouseDown != null )
+                                MouseDown ( this, EventArgs.Empty );
 
                             spriteWasPressed = true;
                         }
@@ -244,7 +248,13 @@ namespace SpriteLibrary
                     spriteWasPressed = false;
             }
             else
+            {
+                // A touch that pressed the sprite and was last inside it is released on it.
+                if ( spriteWasPressed && wasInside && MouseUp != null )
+                    MouseUp ( this, EventArgs.Empty );
+
                 spriteWasPressed = false;
+            }
 
         }
 

@@ -80,8 +80,7 @@ namespace Balls.MapObjects
         }
 
         /// <summary>
-        /// The click fires on any mouse up, even one that never had a matching mouse down on this
-        /// wall.
+        /// The click fires when a touch that pressed this wall is lifted over it.
         /// </summary>
         private void Sprite_MouseUp(object sender, EventArgs e)
         {

@@ -74,6 +74,7 @@ namespace SpriteLibrary.Effects
         public void StartEffect ( TimeSpan effectsTime )
         {
             this.timespan = effectsTime;
+            this.elapsedTime = 0;
             useStepsInsteadOfTimeSpan = false;
             effectRuns = true;
             this.sprite.Color = this.startColor;
@@ -119,10 +120,10 @@ namespace SpriteLibrary.Effects
 
                     if ( this.elapsedTimeSinceLastEffectUpdate > this.timespan.TotalMilliseconds )
                     {
+                        this.elapsedTime += this.elapsedTimeSinceLastEffectUpdate;
+
                         // The leftover time is dropped, so updates come at least timespan apart.
                         this.elapsedTimeSinceLastEffectUpdate = 0;
-
-                        this.elapsedTime += (float)gameTime.ElapsedGameTime.TotalMilliseconds;
 
                         // Progress is elapsedTime over timespan, kept within 0 to 1: 250 ms of
                         // 1000 ms gives 0.25.

@@ -43,9 +43,8 @@ namespace SpriteLibrary.Effects
         /// <param name="effectSteps">The effect steps, the lower the faster</param>
         public void StartEffect(float effectSteps)
         {
-            // Only the steps mode resets Scale to its start, 1 for Shrink and 0 for Grow. The time
-            // mode starts from the current Scale and keeps the last steps value, which is 1 unless
-            // set before.
+            // Both modes reset Scale to its start, 1 for Shrink and 0 for Grow. The time mode keeps
+            // the last steps value, which is 1 unless set before.
             this.steps = effectSteps;
             this.useStepsInsteadOfTimeSpan = true;
             this.effectRuns = true;
@@ -65,6 +64,11 @@ namespace SpriteLibrary.Effects
             this.timespan = effectsTime;
             useStepsInsteadOfTimeSpan = false;
             effectRuns = true;
+
+            if (this.behavior == ShrinkGrowBehavior.Shrink)
+                this.sprite.Scale = 1;
+            else if (this.behavior == ShrinkGrowBehavior.Grow)
+                this.sprite.Scale = 0;
         }
 
         /// <summary>
