@@ -195,6 +195,7 @@ namespace Balls.Tests
                 saved.Add(Run(() => SolutionMoves("Classic\\01.xml")));
             }
             Assert.Equal(new[] { "0,1 2,5 4,0 0,2 2,5", "2,5 4,0 0,2 2,5", "2,5 4,0 0,2 2,5" }, saved);
+            Assert.Equal(4, Run(() => ReadProgress("Classic.xml").LevelProgresses[0].CountMoves));
 
             Open("Classic.xml", 0);
             host.WaitFor(() => Button("solution").Enabled);

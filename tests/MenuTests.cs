@@ -183,6 +183,23 @@ namespace Balls.Tests
             Assert.Equal(Menu + " LevelCollectionSelectScreen LevelSelectScreen", Names());
         }
 
+        // As on a resume from the background: each menu keeps its entries and the level page.
+        [Fact]
+        public void MenusActivatedAgainWithTheirInstanceKeepTheirEntries()
+        {
+            GameScreen menu = host.Run(() => host.Top);
+            GameScreen select = OpenTutorialLevelSelect();
+            GameScreen collections = host.Run(() => host.Screens.GetScreens().OfType<LevelCollectionSelectScreen>().Single());
+            TapLabel(IngameStrings.NextPage);
+            foreach (GameScreen screen in new[] { menu, collections, select })
+            {
+                object[] entries = host.Run(() => Entries(screen).Cast<object>().ToArray());
+                host.Run(() => screen.ActivateScreenLoadContent(true));
+                Assert.Equal(entries, host.Run(() => Entries(screen).Cast<object>().ToArray()));
+            }
+            Assert.Equal("Boom", host.Run(() => Labels(select)[2].Text));
+        }
+
         [Fact]
         public void OkMessageBoxCoversTheLevelUntilOkReturnsFocus()
         {

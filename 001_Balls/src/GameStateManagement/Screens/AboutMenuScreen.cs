@@ -51,6 +51,11 @@ namespace Balls.GameStateManagement.Screens
 			SelectFirstSelectableEntry();
 		}
 
+		public override void UnloadScreenContent()
+		{
+			content.Unload();
+		}
+
 		private void AboutGraphicsMenuEntrySelected(object sender, PlayerIndexEventArgs e)
 		{
             ScreenManager.AddScreen(new CopyrightNoticeImagesScreen(),PlayerIndex.One);

@@ -450,9 +450,9 @@ namespace Balls.GameStateManagement.Screens
                     // checked on every update.
                     FileInfo solutionFile = new FileInfo(Constants.ProgramUserData + "\\Solution\\" + level.SolutionData.LevelPath);
                     this.solutionButton.Enabled = solutionFile.Exists;
-                }
 
-                ShowTutorialMessageBoxes();
+                    ShowTutorialMessageBoxes();
+                }
             }
         }
         /// <summary>
@@ -741,16 +741,16 @@ namespace Balls.GameStateManagement.Screens
 
             // Speichere den Fortschritt ab in den UserDaten-Ordner
             PlayerProgressData data = file.Data;
-            if (player.Moves > file.Data.LevelProgresses[levelIndex].CountMoves)
+            if (!file.Data.LevelProgresses[levelIndex].LevelFinished || player.Moves < file.Data.LevelProgresses[levelIndex].CountMoves)
             {
-                // Mehr Moves => neuer Datensatz
+                // Noch nicht gelöst oder weniger Moves => neuer Datensatz
                 data.LevelProgresses[levelIndex] = new LevelProgressData(player.Moves, (int)player.Time.TotalSeconds, player.Name);
             }
             else if (player.Moves == file.Data.LevelProgresses[levelIndex].CountMoves)
             {
                 // Gleiche Anzahl Moves => Prüfe benötigte Zeit
 
-                if ((int)player.Time.TotalSeconds > file.Data.LevelProgresses[levelIndex].NeededTime)
+                if ((int)player.Time.TotalSeconds < file.Data.LevelProgresses[levelIndex].NeededTime)
                 {
                     data.LevelProgresses[levelIndex] = new LevelProgressData(player.Moves, (int)player.Time.TotalSeconds, player.Name);
                 }

@@ -21,6 +21,10 @@ namespace Balls.GameStateManagement.Screens
         /// </summary>
         public override void ActivateScreenLoadContent(bool instancePreserve)
         {
+            // A screen activated again with its instance kept still holds its entries.
+            if (instancePreserve)
+                return;
+
             if (content == null)
             {
                 content = new SpriteSheetRuntime.ContentManagerSpriteSheet(ScreenManager.Game.Services, "Content");

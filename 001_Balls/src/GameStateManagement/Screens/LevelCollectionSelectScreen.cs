@@ -44,6 +44,10 @@ namespace Balls.GameStateManagement.Screens
 
 		public override void ActivateScreenLoadContent(bool instancePreserve)
 		{
+			// A screen activated again with its instance kept still holds its files and entries.
+			if (instancePreserve)
+				return;
+
 			// Only entries ending in ".xml" are treated as level packs; any other asset in the
 			// folder is skipped.
 			string[] lvls = Constants.Assets.List("Content/Level");
@@ -86,8 +90,6 @@ namespace Balls.GameStateManagement.Screens
 
                 PlayerProgressData lvlCollectionScreenData = playerProgress.Data;
 
-                // Add throws if the screen is activated again with the same file names, because
-                // files and levelCollections are never cleared.
                 levelCollections.Add(files[i], new LevelCollectionScreenData(levelCollection.Data, lvlCollectionScreenData));
             }
 

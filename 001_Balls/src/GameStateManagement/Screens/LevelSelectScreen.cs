@@ -39,6 +39,10 @@ namespace Balls.GameStateManagement.Screens
         /// </summary>
         public override void ActivateScreenLoadContent(bool instancePreserve)
         {
+            // A screen activated again with its instance kept still holds its page and entries.
+            if (instancePreserve)
+                return;
+
             // The content manager is kept across activations and only created the first time.
             if (content == null)
                 content = new ContentManager(ScreenManager.Game.Services, "Content");

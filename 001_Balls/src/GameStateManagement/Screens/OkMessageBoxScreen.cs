@@ -22,6 +22,7 @@ namespace Balls.GameStateManagement.Screens
     {
         string message;
         Texture2D gradientTexture;
+        ContentManagerSpriteSheet content;
 
         private Button okButton;
 
@@ -52,13 +53,18 @@ namespace Balls.GameStateManagement.Screens
         /// </summary>
         public override void  ActivateScreenLoadContent(bool instancePreserve)
         {
-            ContentManagerSpriteSheet content = new ContentManagerSpriteSheet(ScreenManager.Game.Services, "Content");
+            content = new ContentManagerSpriteSheet(ScreenManager.Game.Services, "Content");
             gradientTexture = content.Load<Texture2D>("UI\\gradient");
 
             SpriteSheet spriteSheet = LocalizedAssets.Load<SpriteSheet>("UI\\MessageBoxButtons", IngameStrings.Culture, content);
             okButton = new Button(spriteSheet, "OkButton","OkButton_Hover","OkButton_Pressed","OkButton",new Vector2(0),new Vector2(0));
             okButton.ButtonMouseUp += okButton_Clicked;            
            
+        }
+
+        public override void UnloadScreenContent()
+        {
+            content.Unload();
         }
 
         /// <summary>

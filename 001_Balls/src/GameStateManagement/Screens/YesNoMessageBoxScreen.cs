@@ -22,6 +22,7 @@ namespace Balls.GameStateManagement.Screens
         /// </summary>
         string message;
         Texture2D gradientTexture;
+        ContentManagerSpriteSheet content;
 
         Balls.UI.Button yesButton;
         Balls.UI.Button noButton;
@@ -70,7 +71,7 @@ namespace Balls.GameStateManagement.Screens
         {
             // Load shared text effects.
 
-            ContentManagerSpriteSheet content = new SpriteSheetRuntime.ContentManagerSpriteSheet(ScreenManager.Game.Services, "Content");
+            content = new SpriteSheetRuntime.ContentManagerSpriteSheet(ScreenManager.Game.Services, "Content");
 
             // Button size and position are left at zero here; Draw sets them every frame from the
             // current text and viewport.
@@ -84,6 +85,11 @@ namespace Balls.GameStateManagement.Screens
 
             yesButton.ButtonMouseUp += yesButton_Clicked;
             noButton.ButtonMouseUp   += noButton_Clicked;
+        }
+
+        public override void UnloadScreenContent()
+        {
+            content.Unload();
         }
         #endregion
 
