@@ -253,27 +253,13 @@ namespace Balls.Tests
         [InlineData("Grow")]
         public void TimedEffectsStartAtTheirStartAndEndOnceTheirTimeIsUp(string kind)
         {
-            var (seen, running) = host.Run(() =>
-            {
-                using Texture2D texture = new Texture2D(host.Game.GraphicsDevice, 8, 8);
-                SpriteLibrary.Sprite sprite = new SpriteLibrary.Sprite(texture, Vector2.Zero);
-                IEffect effect = kind == "ColorFade" ? new ColorFade(sprite, Color.Red, Color.Blue)
-                    : new ShrinkGrow(sprite, ShrinkGrow.ShrinkGrowBehavior.Grow);
-                effect.StartEffect(TimeSpan.FromMilliseconds(90));
-                List<string> shown = new List<string> { sprite.Color + " " + sprite.Scale };
-                List<bool> runs = new List<bool>();
-                for (int i = 0; i < 5; i++)
-                {
-                    effect.UpdateEffect(Frame(0.02));
-                    runs.Add(effect.EffectRuns);
-                }
-                shown.Add(sprite.Color + " " + sprite.Scale);
-                return (shown, runs);
-            });
-            // 90 ms are up in the fifth update of 20 ms.
+            var (seen, running) = Play(sprite => kind == "ColorFade" ? new ColorFade(sprite, Color.Red, Color.Blue)
+                : new ShrinkGrow(sprite, ShrinkGrow.ShrinkGrowBehavior.Grow), sprite => sprite.Color + " " + sprite.Scale, 6,
+                time: TimeSpan.FromMilliseconds(90));
+            // 90 ms are up in the sixth update of 1/60 s.
             Assert.Equal(kind == "ColorFade" ? new[] { Color.Red + " 1", Color.Blue + " 1" }
-                : new[] { Color.White + " 0", Color.White + " 1" }, seen);
-            Assert.Equal(new[] { true, true, true, true, false }, running);
+                : new[] { Color.White + " 0", Color.White + " 1" }, new[] { seen.First(), seen.Last() });
+            Assert.Equal(new[] { true, true, true, true, true, false }, running);
         }
 
         [Fact]
@@ -287,17 +273,20 @@ namespace Balls.Tests
             Assert.Equal(new[] { true, false, true, false }, fadeRuns.Concat(shrinkRuns));
         }
 
-        // Starts the effect for 4 steps, updates it (once more after AbortEffect if abort) and
+        // Starts the effect for 4 steps or for the given time, updates it (once more after AbortEffect if abort) and
         // returns what read shows after the start and each update, and whether it still runs.
         private (List<T>, List<bool>) Play<T>(Func<SpriteLibrary.Sprite, IEffect> make, Func<SpriteLibrary.Sprite, T> read,
-            int updates, bool abort = false)
+            int updates, bool abort = false, TimeSpan? time = null)
         {
             return host.Run(() =>
             {
                 using Texture2D texture = new Texture2D(host.Game.GraphicsDevice, 8, 8);
                 SpriteLibrary.Sprite sprite = new SpriteLibrary.Sprite(texture, Vector2.Zero);
                 IEffect effect = make(sprite);
-                effect.StartEffect(4);
+                if (time.HasValue)
+                    effect.StartEffect(time.Value);
+                else
+                    effect.StartEffect(4);
                 List<T> seen = new List<T> { read(sprite) };
                 List<bool> runs = new List<bool>();
                 for (int i = 0; i < updates + (abort ? 1 : 0); i++)
