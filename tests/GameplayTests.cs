@@ -128,10 +128,10 @@ namespace Balls.Tests
             host.WaitFor(() => host.Top is PauseMenuScreen);
         }
 
-        // Issue 11.9 and 11.17: a toolbar at x 100, 300 wide, with three items of 20 and gaps of 10.
+        // Issue 11.9, 11.17 and 17.29: a toolbar at x 100, 300 wide, with three items of 20 and gaps of 10.
         [Theory]
         [InlineData(Toolbar.ButtonAlignments.Left, "110 140 170")]
-        [InlineData(Toolbar.ButtonAlignments.Center, "215 245 275")]
+        [InlineData(Toolbar.ButtonAlignments.Center, "210 240 270")]
         [InlineData(Toolbar.ButtonAlignments.Right, "320 350 380")]
         public void AToolbarLaysItsItemsOutFromItsPositionOneGapApart(Toolbar.ButtonAlignments alignment, string xs)
         {

@@ -675,7 +675,7 @@ namespace Balls
                                 }
                             }
 
-                            if (colorEqual)
+                            if (colorEqual && ((IElementContainer)level.TileMapObjectArray[pos1.X, pos1.Y]).isFilled)
                             {
                                 ((Separator)(level.TileMapObjectArray[pos2.X, pos2.Y])).filledWith = ((IElementContainer)
                                     level.TileMapObjectArray[pos1.X, pos1.Y]).filledWith;

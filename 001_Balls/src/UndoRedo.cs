@@ -103,8 +103,8 @@ namespace Balls
         /// </summary>
         public void Clear()
         {
-            // The pointer is not reset here; a later Add sets it to the new count again.
             list.Clear();
+            pointer = 0;
         }
 
         /// <summary>

@@ -14,12 +14,19 @@ namespace Balls.UI.Label
         private bool showAuthor;
 
         /// <summary>
-        /// To determine if the text shows title and author.
+        /// To determine if the text shows title and author; setting it rebuilds the text.
         /// </summary>
         public bool ShowAuthor
         {
             get { return showAuthor; }
-            set { showAuthor = value; }
+            set
+            {
+                showAuthor = value;
+                if (showAuthor)
+                    this.Text = string.Format("{0} | {1}", title, author);
+                else
+                    this.Text = string.Format("{0}", title);
+            }
         }
         
         /// <summary>
@@ -40,8 +47,6 @@ namespace Balls.UI.Label
 
             this.showAuthor = showAuthor;
 
-            // Text is built once here; changing ShowAuthor later does not rebuild it, so the shown
-            // text keeps its original form.
             if (showAuthor)
                 this.Text = string.Format("{0} | {1}", title, author);
             else

@@ -116,12 +116,11 @@ namespace Balls.UI.Toolbar
             switch (this.ButtonAlignment)
             {
                 case ButtonAlignments.Left:
-                    newElementAbsolutePosition.X = this.Position.X + widthOfItemsInToolbar;
+                    newElementAbsolutePosition.X = this.Position.X + widthOfItemsInToolbar + DistanceBetweenItems;
                     break;
                 case ButtonAlignments.Center:
-                    // This Center formula differs from the one AddToToolbar uses, and AddToToolbar
-                    // sets the real positions.
-                    newElementAbsolutePosition.X = this.Position.X + this.Width / 2 + (widthOfItemsInToolbar + GetScaledButtonSize(textureSize).X) / 2;
+                    // Where AddToToolbar places it once all buttons are centered again.
+                    newElementAbsolutePosition.X = this.Position.X + this.Width / 2 + (widthOfItemsInToolbar - GetScaledButtonSize(textureSize).X) / 2;
                     break;
                 case ButtonAlignments.Right:
                     newElementAbsolutePosition.X = this.Position.X + this.Size.X - GetScaledButtonSize(textureSize).X;
@@ -177,9 +176,9 @@ namespace Balls.UI.Toolbar
                     }
                     foreach (IToolbarButton item in items)
                     {
-                        // The total with gaps is centered: 3 buttons of 96 on a 480 toolbar with
-                        // gap 8 give 312, start 84, first x 92.
-                        item.AbsolutePosition = new Vector2(this.Position.X + (this.Width - widthOfItemsInToolbar) / 2 + currentTotalWidth + DistanceBetweenItems, yPos);
+                        // The buttons and the gaps between them are centered: 3 buttons of 96 on a
+                        // 480 toolbar with gap 8 span 304, first x 88.
+                        item.AbsolutePosition = new Vector2(this.Position.X + (this.Width - widthOfItemsInToolbar + DistanceBetweenItems) / 2 + currentTotalWidth, yPos);
                         currentTotalWidth += item.Width + DistanceBetweenItems;
                     }
                     break;
