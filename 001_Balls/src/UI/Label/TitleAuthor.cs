@@ -45,12 +45,7 @@ namespace Balls.UI.Label
             this.title = title;
             this.author = author;
 
-            this.showAuthor = showAuthor;
-
-            if (showAuthor)
-                this.Text = string.Format("{0} | {1}", title, author);
-            else
-                this.Text = string.Format("{0}", title);
+            this.ShowAuthor = showAuthor;
         }
 
         public override void Draw(SpriteBatch spriteBatch)
