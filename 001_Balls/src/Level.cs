@@ -990,8 +990,8 @@ namespace Balls
                 // Each replayed move is fed through the same game logic as a click, one move per
                 // idle frame.
                 ballsGameLogic.WallClicked(new Point(
-                    (Int32)solution.Moves[stepInSolution].x,
-                    (Int32)solution.Moves[stepInSolution].y));
+                    solution.Moves[stepInSolution].x,
+                    solution.Moves[stepInSolution].y));
 
 
                 // Stops after the last recorded move; an empty Moves list would fail on the index

@@ -43,7 +43,7 @@ namespace SpriteLibrary
             // Origin comes from the normal texture but is used for every state texture. The hover,
             // pressed and disabled textures need the same dimensions to stay centred.
             Origin = new Vector2 ( texture.Width / 2f, texture.Height / 2f );
-            Center = new Vector2 ( position.X + (float)size.X / 2, position.Y + (float)size.Y / 2 );
+            Center = new Vector2 ( position.X + size.X / 2, position.Y + size.Y / 2 );
 
             mouseHovers = false;
             mouseIsPressed = false;
@@ -121,7 +121,7 @@ namespace SpriteLibrary
         #region Public Methods
         public virtual void Update ( GameTime gameTime )
         {
-            Center = new Vector2 ( AbsolutePosition.X + (float)Size.X / 2, AbsolutePosition.Y + (float)Size.Y / 2 );
+            Center = new Vector2 ( AbsolutePosition.X + Size.X / 2, AbsolutePosition.Y + Size.Y / 2 );
 
             // Unlike Sprite, no transformation matrix is applied, so touches are tested in raw
             // screen coordinates. The bounds ignore Scale.

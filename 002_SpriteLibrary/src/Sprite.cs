@@ -127,7 +127,7 @@ namespace SpriteLibrary
 
             // Position (10,20) with size (100,50) gives centre (60,45). Update recomputes it, so a
             // move shows only after the next Update.
-            spriteCenter = new Vector2(position.X + (float)size.X / 2, position.Y + (float)size.Y / 2);
+            spriteCenter = new Vector2(position.X + size.X / 2, position.Y + size.Y / 2);
         }
 
         public Sprite(Texture2D texture, Vector2 position, Vector2 size, Color color)
@@ -139,7 +139,7 @@ namespace SpriteLibrary
         // public methods
         public virtual void Update ( GameTime gameTime )
         {
-            spriteCenter = new Vector2 ( spritePosition.X + (float)spriteSize.X / 2, spritePosition.Y + (float)spriteSize.Y / 2 );
+            spriteCenter = new Vector2 ( spritePosition.X + spriteSize.X / 2, spritePosition.Y + spriteSize.Y / 2 );
 
             // The hit area uses the unscaled Size, so Scale changes the drawn image but not where
             // it reacts to touch.

@@ -127,7 +127,7 @@ namespace SpriteLibrary.Effects
 
                         // Progress is elapsedTime over timespan, kept within 0 to 1: 250 ms of
                         // 1000 ms gives 0.25.
-                        this.amount = MathHelper.Clamp ( (float)this.elapsedTime / (float)this.timespan.TotalMilliseconds, 0, 1 );
+                        this.amount = MathHelper.Clamp ( this.elapsedTime / (float)this.timespan.TotalMilliseconds, 0, 1 );
 
                         Color lerpedColor = Color.Lerp ( this.startColor, this.endColor, this.amount );
 

@@ -510,7 +510,7 @@ namespace Balls.GameStateManagement.Screens
                 SamplerState.PointWrap, null, null);
 
             // Hintergrundbild skalieren
-            float scaleBackground = (float)(Constants.StandardDimension.X) / (float)(this.backgroundTexture.Width);
+            float scaleBackground = Constants.StandardDimension.X / (float)(this.backgroundTexture.Width);
 
             // PointWrap lets the source rectangle exceed the texture, so the background tiles; the
             // rectangle is the viewport size in texture pixels, e.g. an 800 px high screen at

@@ -202,10 +202,10 @@ namespace Balls.GameStateManagement.Screens
 
             // The box is the text plus padding on all sides plus room for one button row, shifted
             // up by half a button so the whole stays centred.
-            Rectangle rectangle = new Rectangle((int)textPosition.X - (int)height,
-                                                (int)textPosition.Y - (int)height - ((int)yesButton.Size.Y / 2),
-                                                (int)textSize.X + (int)height * 2,
-                                                (int)textSize.Y + (int)height * 2 + (int)yesButton.Size.Y);
+            Rectangle rectangle = new Rectangle((int)textPosition.X - height,
+                                                (int)textPosition.Y - height - ((int)yesButton.Size.Y / 2),
+                                                (int)textSize.X + height * 2,
+                                                (int)textSize.Y + height * 2 + (int)yesButton.Size.Y);
 
 
             Color color = Color.White * TransitionAlpha;
