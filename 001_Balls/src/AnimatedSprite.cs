@@ -82,7 +82,7 @@ namespace Balls
                     if (frame < spriteNames.Length - 1)
                     {
                         frame++;
-                        recAnimationSource = recAnimationSource = spriteSheet.SourceRectangle(spriteNames[frame]);
+                        recAnimationSource = spriteSheet.SourceRectangle(spriteNames[frame]);
                     }
                     else
                     {

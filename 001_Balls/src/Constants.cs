@@ -51,8 +51,7 @@ namespace Balls
 
                 // Otherwise the speed scales with the standard dimension. With a width of 70 it is
                 // 3.5.
-                float speed = StandardDimension.X / 20;
-                return speed;
+                return StandardDimension.X / 20;
             }
             set
             {
@@ -70,13 +69,9 @@ namespace Balls
         {
 			get
 			{
-				string programUserDataPath = string.Empty;
-
 				// Takes the parent of the ApplicationData folder, so progress files sit one level
 				// above it.
-				programUserDataPath = System.IO.Path.GetDirectoryName(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData));
-
-				return programUserDataPath;
+				return System.IO.Path.GetDirectoryName(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData));
 			}
         }
 

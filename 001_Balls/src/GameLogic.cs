@@ -145,8 +145,7 @@ namespace Balls
         /// <param name="Position">the position of the clicked wall</param>
         private void MoveDown(Point Position)
         {            
-            int distance = 0;
-            distance = getDistanceNextWall(Position, MOVEDIRECTION.TOPDOWN);
+            int distance = getDistanceNextWall(Position, MOVEDIRECTION.TOPDOWN);
             if (distance == 0)
             {
                 return;
@@ -165,8 +164,7 @@ namespace Balls
         /// <param name="Position">the position of the clicked wall</param>
         private void MoveLeft(Point Position)
         {            
-            int distance = 0;
-            distance = getDistanceNextWall(Position, MOVEDIRECTION.RIGTHLEFT);            
+            int distance = getDistanceNextWall(Position, MOVEDIRECTION.RIGTHLEFT);            
             if (distance == 0)
             {
                 return;
@@ -186,8 +184,7 @@ namespace Balls
         /// <param name="Position">the position of the clicked wall</param>
         private void MoveRight(Point Position)
         {            
-            int distance = 0;
-            distance = getDistanceNextWall(Position, MOVEDIRECTION.LEFTRIGHT);
+            int distance = getDistanceNextWall(Position, MOVEDIRECTION.LEFTRIGHT);
             if (distance == 0)
             {
                 return;
@@ -207,8 +204,7 @@ namespace Balls
         /// <param name="Position">the position of the clicked wall</param>
         private void MoveUp(Point Position)
         {
-            int distance = 0;
-            distance = getDistanceNextWall(Position, MOVEDIRECTION.BOTTOMUP);
+            int distance = getDistanceNextWall(Position, MOVEDIRECTION.BOTTOMUP);
             if (distance == 0)
             {
                 return;

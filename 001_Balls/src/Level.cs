@@ -896,8 +896,7 @@ namespace Balls
 
             // Enum values must be 0 to 9: for example Color 3 gives "3" and the char '3', while a
             // value of 10 gives "10" and throws.
-            String c = values.ToString();
-            return Convert.ToChar(c);
+            return Convert.ToChar(values.ToString());
         }
 
         /// <summary>

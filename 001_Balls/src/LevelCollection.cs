@@ -29,9 +29,8 @@ namespace Balls
 			using (XmlReader reader = XmlReader.Create(stream, settings))
 			{
 				// Data changes only if this succeeds; a failure leaves it as before.
-				LevelCollectionData levelCollectionData =
+				this.Data =
 					(LevelCollectionData)xmlSerializer.Deserialize(reader);
-				this.Data = levelCollectionData;
 			}
 		}
 		

@@ -145,8 +145,7 @@ namespace Balls
         /// </summary>
         public T UndoOut()
         {
-            T cOut;
-            cOut = default(T);
+            T cOut = default(T);
             if (list.Count > 0)								// return default value if list count is 0
             {
                 cOut = list[list.Count - 1];					// get the last object in list

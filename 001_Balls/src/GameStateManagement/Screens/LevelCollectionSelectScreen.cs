@@ -88,9 +88,7 @@ namespace Balls.GameStateManagement.Screens
                     }
                 }
 
-                PlayerProgressData lvlCollectionScreenData = playerProgress.Data;
-
-                levelCollections.Add(files[i], new LevelCollectionScreenData(levelCollection.Data, lvlCollectionScreenData));
+                levelCollections.Add(files[i], new LevelCollectionScreenData(levelCollection.Data, playerProgress.Data));
             }
 
             foreach (KeyValuePair<string, LevelCollectionScreenData> cand in levelCollections)

@@ -153,8 +153,7 @@ namespace Balls.GameStateManagement.Screens
         public void Load(Stream stream)
         {
             XmlSerializer serializer = new XmlSerializer(typeof(ConfigData));
-            ConfigData cConfig = (ConfigData)serializer.Deserialize(stream);
-            options = cConfig;
+            options = (ConfigData)serializer.Deserialize(stream);
         }
         #endregion
     }

@@ -47,8 +47,7 @@ namespace Balls.GameStateManagement.Screens
             // The timer runs only while the screen is Active, so the fade-in time is not counted.
             if (this.ScreenState == ScreenState.Active)
             {
-                float elapsedTime = (float)gameTime.ElapsedGameTime.TotalSeconds;
-                timer += elapsedTime;
+                timer += (float)gameTime.ElapsedGameTime.TotalSeconds;
                 if (timer >= timeToStayOnScreen)
                 {
                     this.ExitScreen();
