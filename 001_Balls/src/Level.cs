@@ -61,7 +61,7 @@ namespace Balls
 
         public String Title { get; private set; }
         public String Author { get; private set; }
-        new public Int32 GameVersion { get; private set; }
+        public Int32 GameVersion { get; private set; }
 
         public Boolean SolutionIsPlaying
         {

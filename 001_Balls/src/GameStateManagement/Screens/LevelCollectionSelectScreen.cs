@@ -111,13 +111,10 @@ namespace Balls.GameStateManagement.Screens
             }
 
             Separator s = new Separator(this);
-            {
-
-                Label backMenuEntry = new Label(IngameStrings.Back, this);
-                backMenuEntry.Selected += OnCancel;
-                MenuEntries.Add(s);
-                MenuEntries.Add(backMenuEntry);
-            }
+            Label backMenuEntry = new Label(IngameStrings.Back, this);
+            backMenuEntry.Selected += OnCancel;
+            MenuEntries.Add(s);
+            MenuEntries.Add(backMenuEntry);
         }
 
 
