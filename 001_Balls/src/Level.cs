@@ -802,37 +802,37 @@ namespace Balls
             }
 
             // The MapObject-Layer Wall is allways saved
-            String[] wallString = GetStringArrayFromChar(wallCharMap, ",");
+            String[] layerString = GetStringArrayFromChar(wallCharMap, ",");
             data.Map.Layer.Add(new XML_Layer(XML_Layer.MapObjects.Wall));
-            data.Map.Layer[data.Map.Layer.Count - 1].Map = wallString;
+            data.Map.Layer[data.Map.Layer.Count - 1].Map = layerString;
 
             // The MapObject-Layer Ball is allways saved
-            wallString = GetStringArrayFromChar(ballCharMap, ",");
+            layerString = GetStringArrayFromChar(ballCharMap, ",");
             data.Map.Layer.Add(new XML_Layer(XML_Layer.MapObjects.Ball));
-            data.Map.Layer[data.Map.Layer.Count - 1].Map = wallString;
+            data.Map.Layer[data.Map.Layer.Count - 1].Map = layerString;
 
             // The MapObject-Layer Bomb is saved, if one was found
             if (useBomb)
             {
-                wallString = GetStringArrayFromChar(bombCharMap, ",");
+                layerString = GetStringArrayFromChar(bombCharMap, ",");
                 data.Map.Layer.Add(new XML_Layer(XML_Layer.MapObjects.Bomb));
-                data.Map.Layer[data.Map.Layer.Count - 1].Map = wallString;
+                data.Map.Layer[data.Map.Layer.Count - 1].Map = layerString;
             }
 
             // The MapObject-Layer Paintbucket is saved, if one was found
             if (usePaintbucket)
             {
-                wallString = GetStringArrayFromChar(paintbucketCharMap, ",");
+                layerString = GetStringArrayFromChar(paintbucketCharMap, ",");
                 data.Map.Layer.Add(new XML_Layer(XML_Layer.MapObjects.Paintbucket));
-                data.Map.Layer[data.Map.Layer.Count - 1].Map = wallString;
+                data.Map.Layer[data.Map.Layer.Count - 1].Map = layerString;
             }
 
             // The MapObject-Layer Separator is saved, if one was found
             if (useSeparator)
             {
-                wallString = GetStringArrayFromChar(separatorCharMap, ",");
+                layerString = GetStringArrayFromChar(separatorCharMap, ",");
                 data.Map.Layer.Add(new XML_Layer(XML_Layer.MapObjects.Separator));
-                data.Map.Layer[data.Map.Layer.Count - 1].Map = wallString;
+                data.Map.Layer[data.Map.Layer.Count - 1].Map = layerString;
             }
 
             //The MapObject-Layer Warp is saved, if a warp pair was found

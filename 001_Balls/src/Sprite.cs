@@ -156,9 +156,9 @@ namespace Balls
         /// </summary>
         private float CalculateSteps(Point elementMovedFrom, Point elementMovedTo)
         {
-            Vector2 positionsMovedPerSecond = Vector2.Multiply(movementDirection, Constants.MovementSpeed);
+            Vector2 positionsMovedPerUpdate = Vector2.Multiply(movementDirection, Constants.MovementSpeed);
             float distanceLeft = Vector2.Distance(this.GetAbsolutePositionFromTileMapPosition(elementMovedTo), this.GetAbsolutePositionFromTileMapPosition(elementMovedFrom));
-            return distanceLeft / positionsMovedPerSecond.Length();
+            return distanceLeft / positionsMovedPerUpdate.Length();
         }
 
         public override void Update(GameTime gameTime)
@@ -181,8 +181,8 @@ namespace Balls
                     // of overshooting it.
                     if (distance > movementDirection.Length() * Constants.MovementSpeed)
                     {
-                        Vector2 positionMovedPerSecond = Vector2.Multiply(movementDirection, Constants.MovementSpeed);
-                        this.AbsolutePosition += positionMovedPerSecond;
+                        Vector2 positionMovedPerUpdate = Vector2.Multiply(movementDirection, Constants.MovementSpeed);
+                        this.AbsolutePosition += positionMovedPerUpdate;
                     }
                     else
                         this.AbsolutePosition = endMovementPosition;

@@ -12,7 +12,7 @@ namespace Balls.MapObjects
     /// </summary>
     public class Wall : Sprite, Interfaces.IElement
     {
-        private Constants.WallActions wall;
+        private Constants.WallActions wallAction;
         private bool mouseDown;
         private bool mouseHover;
         private Point pos;
@@ -24,11 +24,11 @@ namespace Balls.MapObjects
         public Constants.WallActions WallAction
         {
             get{
-                return wall;
+                return wallAction;
             }
             set
             {
-                wall = value;
+                wallAction = value;
             }
         }
 
@@ -41,16 +41,16 @@ namespace Balls.MapObjects
 
         private bool isStatic = true;
 
-        public Wall(Point position, Constants.WallActions wallAction, SpriteSheet ballsSpriteSheet)
-            : base(ballsSpriteSheet, wallAction.ToString(), position) {
+        public Wall(Point position, Constants.WallActions wallAction, SpriteSheet wallsSpriteSheet)
+            : base(wallsSpriteSheet, wallAction.ToString(), position) {
             this.WallAction = wallAction;
             this.Position = position;
 
             addEvents();
         }
 
-        public Wall(int x, int y, Constants.WallActions wallAction, SpriteSheet ballsSpriteSheet)
-            : this(new Point(x, y), wallAction, ballsSpriteSheet) { }
+        public Wall(int x, int y, Constants.WallActions wallAction, SpriteSheet wallsSpriteSheet)
+            : this(new Point(x, y), wallAction, wallsSpriteSheet) { }
 
         private void addEvents()
         {

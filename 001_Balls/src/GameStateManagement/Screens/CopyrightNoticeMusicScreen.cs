@@ -29,12 +29,12 @@ namespace Balls.GameStateManagement.Screens
             // back entry.
             Label CopyrightNoticeMusicMenuEntry = new Label(IngameStrings.CopyrightNoticeMusic, this, false);
             Label MenuBackMenuEntry = new Label(IngameStrings.Back, this);
-            Separator ActivateMode = new Separator(this);
+            Separator separator = new Separator(this);
 
             MenuBackMenuEntry.Selected += base.OnCancel;
 
             MenuEntries.Add(CopyrightNoticeMusicMenuEntry);
-            MenuEntries.Add(ActivateMode);
+            MenuEntries.Add(separator);
             MenuEntries.Add(MenuBackMenuEntry);
 
             // Runs after every entry has been added, so the selection lands on a selectable item.

@@ -31,7 +31,7 @@ namespace Balls.GameStateManagement.Screens
     {
         #region Fields
 
-        InputAction IsPauseGame;
+        InputAction pauseAction;
 
         ContentManagerSpriteSheet content;
         float pauseAlpha;
@@ -127,7 +127,7 @@ namespace Balls.GameStateManagement.Screens
         {
             // The final true limits the action to new presses, so holding Back or Escape does not
             // add a pause screen on every update.
-            IsPauseGame = new InputAction(new Buttons[] {Buttons.Back,Buttons.Start},new Keys[] { Keys.Escape}, true);
+            pauseAction = new InputAction(new Buttons[] {Buttons.Back,Buttons.Start},new Keys[] { Keys.Escape}, true);
 
             // Only these gesture types reach HandleTouchInput; a newly handled gesture must also
             // be enabled here.
@@ -783,7 +783,7 @@ namespace Balls.GameStateManagement.Screens
             PlayerIndex pi;
 
             // A gamepad that was connected and is now lost opens the pause menu as well.
-            if (IsPauseGame.Evaluate(input, ControllingPlayer, out pi) || gamePadDisconnected)
+            if (pauseAction.Evaluate(input, ControllingPlayer, out pi) || gamePadDisconnected)
             {
                 ScreenManager.AddScreen(new PauseMenuScreen(), ControllingPlayer);
             }

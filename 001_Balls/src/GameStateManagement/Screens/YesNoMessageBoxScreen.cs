@@ -167,13 +167,13 @@ namespace Balls.GameStateManagement.Screens
             Vector2 textSize = font.MeasureString(message);
 
             // Auto scaling
-            int width, height;
+            int width, padding;
             float scale;
             Vector2 textPosition = (viewportSize - textSize) / 2;
 
-            // height is the border padding (16 px), width is the text width plus that padding on
+            // padding is the border (16 px), width is the text width plus that padding on
             // both sides.
-            width = height = 16;
+            width = padding = 16;
             width = width * 2 + (int)textSize.X;
 
             scale = 1f;
@@ -184,7 +184,7 @@ namespace Balls.GameStateManagement.Screens
                 scale = viewportSize.X / (width);
 
                 width = (int)(width * scale);
-                height = (int)(height * scale);
+                padding = (int)(padding * scale);
 
                 textSize *= scale;
 
@@ -194,18 +194,18 @@ namespace Balls.GameStateManagement.Screens
 
             // Two buttons share the width minus three paddings (left, middle, right); e.g. width
             // 232, padding 16 gives 92 each.
-            float buttonSize = (width - 3 * height) / 2;
-            yesButton.Size = ProportionalSize.GetProportionalSize(yesButton.SpriteSheet.SourceRectangle("YesButton"), buttonSize, true);
-            noButton.Size = ProportionalSize.GetProportionalSize(yesButton.SpriteSheet.SourceRectangle("NoButton"), buttonSize, true);
+            float buttonWidth = (width - 3 * padding) / 2;
+            yesButton.Size = ProportionalSize.GetProportionalSize(yesButton.SpriteSheet.SourceRectangle("YesButton"), buttonWidth, true);
+            noButton.Size = ProportionalSize.GetProportionalSize(yesButton.SpriteSheet.SourceRectangle("NoButton"), buttonWidth, true);
 
 
 
             // The box is the text plus padding on all sides plus room for one button row, shifted
             // up by half a button so the whole stays centred.
-            Rectangle rectangle = new Rectangle((int)textPosition.X - height,
-                                                (int)textPosition.Y - height - ((int)yesButton.Size.Y / 2),
-                                                (int)textSize.X + height * 2,
-                                                (int)textSize.Y + height * 2 + (int)yesButton.Size.Y);
+            Rectangle rectangle = new Rectangle((int)textPosition.X - padding,
+                                                (int)textPosition.Y - padding - ((int)yesButton.Size.Y / 2),
+                                                (int)textSize.X + padding * 2,
+                                                (int)textSize.Y + padding * 2 + (int)yesButton.Size.Y);
 
 
             Color color = Color.White * TransitionAlpha;
@@ -219,7 +219,7 @@ namespace Balls.GameStateManagement.Screens
             spriteBatch.Draw(gradientTexture, rectangle, color);
 
             // Move the text into the rectangle
-            textPosition.Y = rectangle.Top + height;
+            textPosition.Y = rectangle.Top + padding;
 
             spriteBatch.DrawString(font, message, textPosition, color,
                                    0,
@@ -230,10 +230,10 @@ namespace Balls.GameStateManagement.Screens
 
             // Buttons are positioned after the text is placed, so they sit directly below it
             // inside the box.
-            yesButton.AbsolutePosition = new Vector2(rectangle.X + height,
+            yesButton.AbsolutePosition = new Vector2(rectangle.X + padding,
                            textPosition.Y + textSize.Y);
 
-            noButton.AbsolutePosition = new Vector2(rectangle.X + rectangle.Width - noButton.Size.X - height,
+            noButton.AbsolutePosition = new Vector2(rectangle.X + rectangle.Width - noButton.Size.X - padding,
                            textPosition.Y + textSize.Y);
 
             yesButton.Color = Color.White * TransitionAlpha;
